@@ -57,6 +57,37 @@ namespace CS_Info {
 			return bChallenge;
 		}
 		
+		//Prints the players on the server
+		private void parsePlayers() {
+			// Ask for the players with the challenge
+			sbyte[] bChallenge = parseChallenge(queryChallenge);
+			sbyte[] query = new sbyte[queryPlayers.Length + bChallenge.Length];
+			queryPlayers.CopyTo(query, 0);
+			bChallenge.CopyTo(query, queryPlayers.Length);
+			byte[] data = (byte[])(Array)getBytes(query);
+
+			// For each player: index, name, frags and seconds online
+			int noOfPlayers = data[5];
+			String[][] players = new String[noOfPlayers][];
+			int index = 6;
+			for(int i = 0; i < noOfPlayers; i++) {
+				int end = index + 1;
+				while(data[end] != 0)
+					end++;
+				String name = System.Text.Encoding.Default.GetString(data, index + 1, end - index - 1);
+				int frags = BitConverter.ToInt32(data, end + 1);
+				int online = (int)BitConverter.ToSingle(data, end + 5);
+				index = end + 9;
+
+				players[i] = new String[] {""+(i+1), name, ""+frags,
+					makeTwoCiffers(online/3600)+":"+makeTwoCiffers(online/60%60)+":"+makeTwoCiffers(online%60)};
+			}
+
+			parent.setPlayers(noOfPlayers, players);
+			if(Config.getNotifyOn())
+				notify.notify(noOfPlayers, players);
+		}
+
 		//Prints info about the server
 		private void parseInfo() {
 			// Get data

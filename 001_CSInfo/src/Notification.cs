@@ -46,7 +46,7 @@ namespace CS_Info {
 					Config.setNotifyOn(false);
 					parent.setNotifyOn(false);
 
-					if(Config.getNotifyDelayMs() != -1) {
+					if(Config.getNotifyDelayMs() != -1 * 1000) { // notifyDelayS -1, in ms
 						java.lang.Thread notifyOnAgain = new NotifyThreadSleep(this);
 						notifyOnAgain.start();
 					}					

@@ -899,6 +899,17 @@ namespace CS_Info
 			this.textStatus.AppendText(getFormattedDate() + ": " + text + "\n");
 		}
 
+		public virtual void setException( String text)
+		{
+			setStatus(text);
+			Log.Log.getInstance().log("CS Info", text);
+		}
+
+		public virtual void setProtocolException( String text)
+		{
+			setException(text);
+		}
+
 		public virtual String getFormattedDate()
 		{
 			// DD.MM.YYYY HH:MM:SS
@@ -910,6 +921,24 @@ namespace CS_Info
 		public virtual void setNotifyOn( bool notifyOn)
 		{
 			checkBoxNotify.Checked = notifyOn;
+		}
+
+		private void newConfig()
+		{
+			Config.setServer(textServer.Text);
+			Config.setNotifyMailOn(checkBoxMailOn.Checked);
+			Config.setNotifyNetSendOn(checkBoxNetSendOn.Checked);
+			Config.setNotifyPopupOn(checkBoxPopupOn.Checked);
+			try
+			{
+				Config.setPort(Int32.Parse(textPort.Text));
+				Config.setDelayMs(Int32.Parse(textDelay.Text) * 1000);
+				Config.setNotifyThreshold(Int32.Parse(textNotifyThreshold.Text));
+			}
+			catch (Exception e)
+			{
+				setException(e.ToString());
+			}
 		}
 
 		#region Events
@@ -957,8 +986,8 @@ namespace CS_Info
 		{
 			if(!WindowState.Equals(FormWindowState.Minimized))
 			{
-				WindowState = FormWindowState.Minimized;
 				Hide();
+				WindowState = FormWindowState.Minimized;
 			}
 		}
 
@@ -977,8 +1006,8 @@ namespace CS_Info
 			}
 			else if(WindowState.Equals(FormWindowState.Normal))
 			{
-				WindowState = FormWindowState.Minimized;
 				Hide();
+				WindowState = FormWindowState.Minimized;
 			}
 		}
 		
@@ -1047,8 +1076,8 @@ namespace CS_Info
 		{
 			if(WindowState.Equals(FormWindowState.Minimized))
 			{
-				WindowState = FormWindowState.Minimized;
 				Hide();
+				WindowState = FormWindowState.Minimized;
 			}
 		}
 	}

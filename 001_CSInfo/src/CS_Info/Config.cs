@@ -16,9 +16,9 @@ namespace CS_Info
 
 		private static bool notifyPopupOn;
 
-		private static string[] mailTo;
+		private static string[] mailTo = new string[0];
 
-		private static string[] netSendTo;
+		private static string[] netSendTo = new string[0];
 
 		private static bool autostart;
 

@@ -69,6 +69,11 @@ namespace CS_Info
 				return navres.Value;
 		}
 
+		private int getSingleInt(System.String exp)
+		{
+				return Int32.Parse(getSingleString(exp));
+		}
+
 		private bool getSingleBooolean(System.String exp)
 		{
 				string ret = getSingleString(exp);
