@@ -115,8 +115,10 @@ namespace CS_Info
 			{
 				if( components != null )
 					components.Dispose();
+				notifyIconTray.Dispose(); // Mono's NotifyIcon doesn't join components
 			}
 			base.Dispose( disposing );
+			GC.SuppressFinalize( this ); // else Mono runs its finalizer at exit, whose Exit never returns
 			Environment.Exit( 0 );
 		}
 
