@@ -155,6 +155,7 @@ namespace CS_Info.Tests
 				Assert.Equal("Test CS server", get<TextBox>(form, "textHostname").Text);
 				Assert.Equal("de_aztec", get<TextBox>(form, "textMap").Text);
 				Assert.Equal("CS Info: 3 players connected", get<NotifyIcon>(form, "notifyIconTray").Text);
+				Assert.Same(get<System.Drawing.Icon>(form, "iconConnected"), get<NotifyIcon>(form, "notifyIconTray").Icon);
 				Assert.Equal("Server: 127.0.0.1:" + serverPort, get<StatusBarPanel>(form, "statusBarPanelServer").Text);
 				Assert.EndsWith("[Checking...]", get<StatusBarPanel>(form, "statusBarPanelUpdated").Text);
 			}
@@ -247,6 +248,7 @@ namespace CS_Info.Tests
 				Assert.DoesNotContain("Mailing to", status(form));
 				Assert.False(File.Exists("net-send.txt"));
 				Assert.Equal("CS Info: 3 players connected", get<NotifyIcon>(form, "notifyIconTray").Text);
+				Assert.Same(get<System.Drawing.Icon>(form, "iconNormal"), get<NotifyIcon>(form, "notifyIconTray").Icon);
 			}
 			finally
 			{
