@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -11,7 +13,8 @@ using Xunit;
 namespace CS_Info.Tests
 {
 	// Runs the program's own CSInfo as Main makes it, each time in a folder of its own with the
-	// shipped config, against the Half-Life server stand-in on a loopback port.
+	// shipped config (the icons stay in the program's folder), against the Half-Life server
+	// stand-in on a loopback port.
 	public class CSInfoTests
 	{
 		const int serverPort = 27115;
@@ -32,8 +35,7 @@ namespace CS_Info.Tests
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "csinfo-" + Guid.NewGuid());
 			Directory.CreateDirectory(folder);
-			foreach (string file in new string[] {"TrayNormal.ico", "TrayConnected.ico", "CS Info Help.txt"})
-				File.Copy(Path.Combine(outputFolder, file), Path.Combine(folder, file));
+			File.Copy(Path.Combine(outputFolder, "CS Info Help.txt"), Path.Combine(folder, "CS Info Help.txt"));
 			string config = File.ReadAllText(Path.Combine(outputFolder, "CS Info Config.xml"));
 			for (int i = 0; i < replacements.Length; i += 2)
 				config = config.Replace(replacements[i], replacements[i + 1]);
@@ -168,20 +170,45 @@ namespace CS_Info.Tests
 		}
 
 		[Fact]
-		public void aServerThatDoesNotAnswerIsReportedOnce()
+		public void aServerThatDoesNotAnswerOrAnswersWronglyIsReportedOnceAndAskedEachDelay()
 		{
 			CSInfo form = start();
 			startChecking(form, silentPort);
+			UdpClient server = null;
 			try
 			{
 				Assert.True(waitFor(() => count(status(form), "SocketException") > 0, 5));
 				Thread.Sleep(2500);
 				Assert.EndsWith("<ERROR!>", get<StatusBarPanel>(form, "statusBarPanelServer").Text);
 				Assert.Equal(1, count(status(form), @"\d\d:\d\d:\d\d: System.Net.Sockets.SocketException"));
+
+				// Now it answers every query with a reply too short for its 255 players
+				server = new UdpClient(new IPEndPoint(IPAddress.Loopback, silentPort));
+				server.Client.ReceiveTimeout = 500;
+				int queries = 0;
+				DateTime end = DateTime.Now.AddSeconds(3);
+				while (DateTime.Now < end)
+				{
+					IPEndPoint client = new IPEndPoint(IPAddress.Any, 0);
+					try
+					{
+						server.Receive(ref client);
+					}
+					catch (SocketException)
+					{
+						continue;
+					}
+					queries++;
+					server.Send(new byte[] {255, 255, 255, 255, 68, 255}, 6, client);
+				}
+				Assert.InRange(queries, 2, 10); // a challenge and a players query each second
+				Assert.Equal(1, count(status(form), @"\d\d:\d\d:\d\d: System\."));
 			}
 			finally
 			{
 				call(form, "buttonStop_Click");
+				if (server != null)
+					server.Close();
 			}
 		}
 

@@ -41,6 +41,7 @@ namespace CS_Info {
 						parent.setProtocolException(e.ToString());
 						protocolErrorShowed = true;
 					}					
+					java.lang.Thread.sleep(Config.getDelayMs());
 				}
 			}
 		}

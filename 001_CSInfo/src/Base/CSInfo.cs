@@ -80,8 +80,8 @@ namespace CS_Info
 
 		public CSInfo()
 		{
-			iconNormal		= new Icon( Directory.GetCurrentDirectory() + "\\TrayNormal.ico" );
-			iconConnected	= new Icon( Directory.GetCurrentDirectory() + "\\TrayConnected.ico" );
+			iconNormal		= new Icon( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "TrayNormal.ico" ) );
+			iconConnected	= new Icon( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "TrayConnected.ico" ) );
 
 			isChecking		= false;
 			//
