@@ -95,19 +95,19 @@ namespace CS_Info {
 			sbyte[] data = getBytes(queryInfo);
 
 			// Convert bytes into big string
-			String data2 = System.Text.Encoding.Default.GetString((byte[])(System.Array)data);
+			String dataString = System.Text.Encoding.Default.GetString((byte[])(System.Array)data);
 
 			// Move cursor forward to the point where the info is found and get the info
 			int	index =  0, end = 0;
 			String port = ""+Config.getPort();
-			index = data2.IndexOf(""+Config.getPort()) + port.Length + 1;
-			end = data2.IndexOf('\0', index);
-			String host = data2.Substring(index, end-index);
+			index = dataString.IndexOf(""+Config.getPort()) + port.Length + 1;
+			end = dataString.IndexOf('\0', index);
+			String host = dataString.Substring(index, end-index);
 
 			// Move cursor forward and get the info
 			index = end + 1;
-			end = data2.IndexOf('\0', index);
-			String map = data2.Substring(index, end-index);
+			end = dataString.IndexOf('\0', index);
+			String map = dataString.Substring(index, end-index);
 
 			// Send info
 			parent.setInfo(host, map);

@@ -38,7 +38,7 @@ namespace CS_Info
 		private System.Windows.Forms.Label labelDelay;
 		private System.Windows.Forms.Label labelPort;
 		private System.Windows.Forms.Label labelServer;
-		private System.Windows.Forms.GroupBox groupBoxNofication;
+		private System.Windows.Forms.GroupBox groupBoxNotification;
 		private System.Windows.Forms.TabPage tabInfo;
 		private System.Windows.Forms.TabPage tabConfig;
 		private System.Windows.Forms.TabPage tabStatus;
@@ -154,7 +154,7 @@ namespace CS_Info
 			this.labelPort = new System.Windows.Forms.Label();
 			this.textPort = new System.Windows.Forms.TextBox();
 			this.labelServer = new System.Windows.Forms.Label();
-			this.groupBoxNofication = new System.Windows.Forms.GroupBox();
+			this.groupBoxNotification = new System.Windows.Forms.GroupBox();
 			this.checkBoxPopupOn = new System.Windows.Forms.CheckBox();
 			this.checkBoxNetSendOn = new System.Windows.Forms.CheckBox();
 			this.checkBoxMailOn = new System.Windows.Forms.CheckBox();
@@ -188,7 +188,7 @@ namespace CS_Info
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPanelServer)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPanelUpdated)).BeginInit();
 			this.groupBoxServer.SuspendLayout();
-			this.groupBoxNofication.SuspendLayout();
+			this.groupBoxNotification.SuspendLayout();
 			this.tabControl.SuspendLayout();
 			this.tabInfo.SuspendLayout();
 			this.tabConfig.SuspendLayout();
@@ -369,10 +369,10 @@ namespace CS_Info
 			this.labelServer.TabIndex = 24;
 			this.labelServer.Text = "Server";
 			// 
-			// groupBoxNofication
+			// groupBoxNotification
 			// 
-			this.groupBoxNofication.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
-			this.groupBoxNofication.Controls.AddRange(new System.Windows.Forms.Control[] {
+			this.groupBoxNotification.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
+			this.groupBoxNotification.Controls.AddRange(new System.Windows.Forms.Control[] {
 																							 this.checkBoxPopupOn,
 																							 this.checkBoxNetSendOn,
 																							 this.checkBoxMailOn,
@@ -382,12 +382,12 @@ namespace CS_Info
 																							 this.labelMailTo,
 																							 this.labelPlayerThreshold,
 																							 this.textNotifyThreshold});
-			this.groupBoxNofication.Location = new System.Drawing.Point(16, 144);
-			this.groupBoxNofication.Name = "groupBoxNofication";
-			this.groupBoxNofication.Size = new System.Drawing.Size(496, 216);
-			this.groupBoxNofication.TabIndex = 23;
-			this.groupBoxNofication.TabStop = false;
-			this.groupBoxNofication.Text = "Notification";
+			this.groupBoxNotification.Location = new System.Drawing.Point(16, 144);
+			this.groupBoxNotification.Name = "groupBoxNotification";
+			this.groupBoxNotification.Size = new System.Drawing.Size(496, 216);
+			this.groupBoxNotification.TabIndex = 23;
+			this.groupBoxNotification.TabStop = false;
+			this.groupBoxNotification.Text = "Notification";
 			// 
 			// checkBoxPopupOn
 			// 
@@ -549,7 +549,7 @@ namespace CS_Info
 			// 
 			this.tabConfig.Controls.AddRange(new System.Windows.Forms.Control[] {
 																					this.groupBoxServer,
-																					this.groupBoxNofication});
+																					this.groupBoxNotification});
 			this.tabConfig.Location = new System.Drawing.Point(4, 22);
 			this.tabConfig.Name = "tabConfig";
 			this.tabConfig.Size = new System.Drawing.Size(528, 412);
@@ -643,7 +643,7 @@ namespace CS_Info
 			this.linkLabelMail.TabStop = true;
 			this.linkLabelMail.Text = "author@author.example";
 			this.linkLabelMail.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-			this.linkLabelMail.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel2_LinkClicked);
+			this.linkLabelMail.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelMail_LinkClicked);
 			// 
 			// linkLabelHomepage
 			// 
@@ -657,7 +657,7 @@ namespace CS_Info
 			this.linkLabelHomepage.TabStop = true;
 			this.linkLabelHomepage.Text = "www.author.example";
 			this.linkLabelHomepage.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-			this.linkLabelHomepage.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+			this.linkLabelHomepage.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelHomepage_LinkClicked);
 			// 
 			// labelBuild
 			// 
@@ -727,7 +727,7 @@ namespace CS_Info
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPanelServer)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPanelUpdated)).EndInit();
 			this.groupBoxServer.ResumeLayout(false);
-			this.groupBoxNofication.ResumeLayout(false);
+			this.groupBoxNotification.ResumeLayout(false);
 			this.tabControl.ResumeLayout(false);
 			this.tabInfo.ResumeLayout(false);
 			this.tabConfig.ResumeLayout(false);
@@ -1030,12 +1030,12 @@ namespace CS_Info
 			Application.Run(new CSInfo());
 		}
 
-		private void linkLabel1_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
+		private void linkLabelHomepage_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
 			System.Diagnostics.Process.Start("www.author.example");
 		}
 
-		private void linkLabel2_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
+		private void linkLabelMail_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
 			System.Diagnostics.Process.Start("mailto:author@author.example");
 		}

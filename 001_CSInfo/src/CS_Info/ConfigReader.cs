@@ -29,19 +29,19 @@ namespace CS_Info
 					* 1000);
 				Config.setNotifyThreshold(getSingleInt(
 					"//csinfo/config/notifyThreshold"));
-				Config.setNotifyMailOn(getSingleBooolean(
+				Config.setNotifyMailOn(getSingleBoolean(
 					"//csinfo/config/notifyMailOn"));
-				Config.setNotifyNetSendOn(getSingleBooolean(
+				Config.setNotifyNetSendOn(getSingleBoolean(
 					"//csinfo/config/notifyNetSendOn"));
-				Config.setNotifyPopupOn(getSingleBooolean(
+				Config.setNotifyPopupOn(getSingleBoolean(
 					"//csinfo/config/notifyPopupOn"));
-				Config.setAutostart(getSingleBooolean(
+				Config.setAutostart(getSingleBoolean(
 					"//csinfo/config/autostart"));
-				Config.setNotifyOnce(getSingleBooolean(
+				Config.setNotifyOnce(getSingleBoolean(
 					"//csinfo/config/notifyOnce"));
 				Config.setNotifyDelayMs(getSingleInt(
 					"//csinfo/config/notifyDelayS") * 1000);
-				Config.setStartMinimized(getSingleBooolean(
+				Config.setStartMinimized(getSingleBoolean(
 					"//csinfo/config/startMinimized"));
 				Config.setHelpPage(getSingleString(
 					"//csinfo/config/helpPage"));
@@ -74,7 +74,7 @@ namespace CS_Info
 				return Int32.Parse(getSingleString(exp));
 		}
 
-		private bool getSingleBooolean(System.String exp)
+		private bool getSingleBoolean(System.String exp)
 		{
 				string ret = getSingleString(exp);
 				return ret.ToLower().Equals("true") ? true : false;

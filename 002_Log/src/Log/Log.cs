@@ -21,10 +21,10 @@ namespace Log
 		}
 		public virtual void  log(String filename, String text)
 		{
-			String currentDirectory = new java.lang.StringBuffer(System.IO.Directory.GetCurrentDirectory()).append("\\").append(filename).append(".log").ToString();
-			java.io.FileOutputStream file = new java.io.FileOutputStream(currentDirectory, true);
-			String buS = new java.lang.StringBuffer(formatter.format(new java.util.Date())).append(": ").append(text).append("\r\n").ToString();
-			file.write(com.ms.vjsharp.lang.StringImpl.getBytes(buS));
+			String path = new java.lang.StringBuffer(System.IO.Directory.GetCurrentDirectory()).append("\\").append(filename).append(".log").ToString();
+			java.io.FileOutputStream file = new java.io.FileOutputStream(path, true);
+			String line = new java.lang.StringBuffer(formatter.format(new java.util.Date())).append(": ").append(text).append("\r\n").ToString();
+			file.write(com.ms.vjsharp.lang.StringImpl.getBytes(line));
 			file.close();
 
 		}
