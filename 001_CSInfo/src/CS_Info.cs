@@ -7,7 +7,7 @@ using System.Threading;
 using System.Web.Mail;
 
 namespace CS_Info {
-	public partial class CSProtocol : java.lang.Thread {
+	public class CSProtocol : java.lang.Thread {
 		CSInfo parent = null;
 		Notification notify = null;
 		
@@ -100,7 +100,7 @@ namespace CS_Info {
 			// Move cursor forward to the point where the info is found and get the info
 			int	index =  0, end = 0;
 			String port = ""+Config.getPort();
-			index = dataString.IndexOf(""+Config.getPort()) + port.Length + 1;
+			index = dataString.IndexOf(port) + port.Length + 1;
 			end = dataString.IndexOf('\0', index);
 			String host = dataString.Substring(index, end-index);
 

@@ -57,27 +57,6 @@ namespace java.lang
 	{
 		public static readonly PrintStream @out = new PrintStream();
 	}
-
-	public class StringBuffer
-	{
-		private global::System.Text.StringBuilder buffer;
-
-		public StringBuffer(string s)
-		{
-			buffer = new global::System.Text.StringBuilder(s);
-		}
-
-		public virtual StringBuffer append(string s)
-		{
-			buffer.Append(s);
-			return this;
-		}
-
-		public override string ToString()
-		{
-			return buffer.ToString();
-		}
-	}
 }
 
 namespace java.util

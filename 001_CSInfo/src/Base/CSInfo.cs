@@ -14,7 +14,7 @@ namespace CS_Info
 	/// <summary>
 	/// Summary description for CSInfo.
 	/// </summary>
-	public partial class CSInfo : System.Windows.Forms.Form
+	public class CSInfo : System.Windows.Forms.Form
 	{
 		private CSProtocol listener;
 		private ConfigReader configReader;
@@ -889,8 +889,7 @@ namespace CS_Info
 		{
 			String server = "Server: " + Config.getServer() + ":" + Config.getPort() + " <ERROR!>";
 
-			String lastUpdated = "";
-			lastUpdated = "Last checked: " + getFormattedDate();
+			String lastUpdated = "Last checked: " + getFormattedDate();
 
 			statusBarPanelServer.Text = server;
 			statusBarPanelUpdated.Text = lastUpdated;

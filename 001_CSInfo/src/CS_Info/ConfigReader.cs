@@ -4,7 +4,7 @@ namespace CS_Info
 	using System.IO;
 	using System.Xml.XPath;
 
-	public partial class ConfigReader
+	public class ConfigReader
 	{
 		private XPathDocument doc;
 
@@ -18,7 +18,7 @@ namespace CS_Info
 			try
 			{
 				System.String path = Directory.GetCurrentDirectory();
-				this.doc = new XPathDocument(new System.Text.StringBuilder().Append(path).Append("\\CS Info Config.xml").ToString());
+				this.doc = new XPathDocument(path + "\\CS Info Config.xml");
 				this.nav = this.doc.CreateNavigator();
 
 				parent.setStatus("Config reading started...");

@@ -21,9 +21,9 @@ namespace Log
 		}
 		public virtual void  log(String filename, String text)
 		{
-			String path = new java.lang.StringBuffer(System.IO.Directory.GetCurrentDirectory()).append("\\").append(filename).append(".log").ToString();
+			String path = System.IO.Directory.GetCurrentDirectory() + "\\" + filename + ".log";
 			java.io.FileOutputStream file = new java.io.FileOutputStream(path, true);
-			String line = new java.lang.StringBuffer(formatter.format(new java.util.Date())).append(": ").append(text).append("\r\n").ToString();
+			String line = formatter.format(new java.util.Date()) + ": " + text + "\r\n";
 			file.write(com.ms.vjsharp.lang.StringImpl.getBytes(line));
 			file.close();
 
